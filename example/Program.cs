@@ -30,6 +30,7 @@ for (int frame = 0; !s.Cube.enabled; frame++)
 }
 
 Host.Pull(s.Socket.GetComponent<FixedJoint>(), 10f);
+s.Socket.SendMessage("OnTriggerExit", s.Plug);
 Console.WriteLine($"plug pulled: lift on {s.Lift.enabled}");
 
 s.View.transform.eulerAngles = new Vector3(0f, 180f, 0f);
