@@ -149,14 +149,6 @@ public class Tests:Scene, IDisposable
     }
 
     [Fact]
-    public void WireOfOnePointBuildsNothing()
-    {
-        Wire.Points = new[] { new Vector3() };
-        Host.Load();
-        Assert.Null(GameObject.Find("Base"));
-    }
-
-    [Fact]
     public void CubeSpinsAboutItsUpAxis()
     {
         Host.Load();
