@@ -142,6 +142,7 @@ public static class Host
 
     public static void Clear()
     {
+        Send("OnDestroy", false);
         foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
             Object.Destroy(go);
     }

@@ -95,6 +95,8 @@ public class Tests:Scene, IDisposable
         Assert.Equal("Painting", projector.material.GetTexture("_Dist").name);
         Near(new Vector3(0f, 0f, 1f), Eye.transform.forward);
         Assert.Equal(56.14f, projector.fieldOfView, 2);
+        Host.Clear();
+        Assert.Equal(8, Painting.Index);
     }
 
     [Fact]

@@ -14,7 +14,7 @@ namespace Core.Triggers
 
         /// <summary>
         /// Shared counter that hands each painting its own layer, starting at layer 8; each Awake
-        /// takes the current value and advances it.
+        /// takes the current value and advances it, and OnDestroy gives it back.
         /// </summary>
         public static int Index = 8;
 
@@ -125,6 +125,14 @@ namespace Core.Triggers
                 (other.gameObject.tag=="Player") &&
                 (Quaternion.Angle(Camera.main.transform.rotation, cam.transform.rotation)<25f)
             ) OnTriggerEnter(other);
+        }
+
+        void OnDestroy()
+        {
+            Index--;
+
+            Destroy(cam.targetTexture);
+            Destroy(prj.material);
         }
     }
 }
