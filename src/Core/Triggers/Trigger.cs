@@ -23,6 +23,7 @@ namespace Core.Triggers
             base.Awake();
 
             Bounds bounds = new Bounds();
+            bool   first  = true;
 
             for (int i=0; i<Targets.Length; i++)
             {
@@ -34,10 +35,10 @@ namespace Core.Triggers
 
                 if (rend==null) continue;
 
-                // If the first target has no renderer, the default Bounds at the origin is kept
-                // and later bounds are added to it.
-                if (i==0) bounds = rend.bounds;
+                if (first) bounds = rend.bounds;
                 else bounds.Encapsulate(rend.bounds);
+
+                first = false;
             }
 
             Position = bounds.center;
