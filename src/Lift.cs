@@ -5,8 +5,8 @@ using Core.Triggers;
 
 public class Lift:TriggerBase
 {
-	const float target = 30f;
-	const int   digits = 15;
+	const float duration = 30f;
+	const int   digits   = 15;
 
 	public Material Target;
 
@@ -30,13 +30,13 @@ public class Lift:TriggerBase
 		if (eval<1f)
 		{
 			// Time advances at 1/30 per second, so the curve input covers 0 to 1 over 30 seconds.
-			time += Time.deltaTime/target;
+			time += Time.deltaTime/duration;
 
 			// Pitch approaches 0 as eval approaches 1, and volume is twice the pitch.
 			audio.pitch  = Mathf.Pow(1f-eval, 0.1f);
 			audio.volume = audio.pitch*2f;
 
-			Target.SetFloat("_Index", eval*(digits));
+			Target.SetFloat("_Index", eval*digits);
 		}
 		else
 		{
